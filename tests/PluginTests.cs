@@ -16,6 +16,7 @@ public class PluginTests : IDisposable
     public PluginTests()
     {
         Console.SetOut(_out);
+        PrivateArea.Wards.Clear();
         _drawer.Slots[0] = ("Wood", 1, 60);
         _player.Items.AddRange(new[] { ("Wood", 1), ("Wood", 2), ("Wood", 1), ("Stone", 1) });
         Call("Awake");
@@ -84,10 +85,10 @@ public class PluginTests : IDisposable
         Assert.Contains("[Center] Empty: use an item from hotbar to assign", _out.ToString());
         Assert.False(_drawer.Interact(0, _player, true, false));
         Assert.False(_drawer.Interact(0, new Humanoid(), false, false));
-        PrivateArea.Wards.Add((new(3, 0, 0), 5));
-        Assert.False(Use(0));
-        PrivateArea.Wards.Clear();
         _drawer.IsValid = false;
+        Assert.False(Use(0));
+        _drawer.IsValid = true;
+        PrivateArea.Wards.Add((new(3, 0, 0), 5));
         Assert.False(Use(0));
         Assert.Equal((60, 4), (_drawer.Slots[0].Count, _player.Items.Count));
     }
